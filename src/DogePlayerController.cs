@@ -12,7 +12,7 @@ public class DogePlayerController : PlayerController {
     /// Light actions also blink the blue ability indicator. Any action that is neither light nor
     /// fire falls to the earth branch, which also shakes the main camera.
     /// </summary>
-    protected virtual void StartAnimationOnAction (ActionType action)
+    protected override void StartAnimationOnAction (ActionType action)
     {
         if(action == ActionType.LightActionLeft || action == ActionType.LightActionRight)
         {

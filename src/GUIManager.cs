@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using Assets.Scripts.Special;
 
 /*-------------------------- Development info -------------------------------- 
  * This class manages the GUI and exposes methods that are being called by GUI elements in the scene.
@@ -372,6 +373,11 @@ public class GUIManager : MonoBehaviour
     {
         ChangeState(GUIState.MainMenu);
     }
+    // The daily prize shows while it is open
+    void Update()
+    {
+        DailyActivity.gameObject.SetActive(RealTime.instance.CanGetPrize);
+    }
     #endregion
 
     #region Button handlers
@@ -430,8 +436,16 @@ public class GUIManager : MonoBehaviour
         Application.OpenURL("https://twitter.com/ExampleGameStudio");
     }
 
+    /// <summary>
+    /// Grants the daily amount while the prize is open, and closes it until it opens again.
+    /// </summary>
     public void CollectDaily()
     {
+        if (RealTime.instance.CanGetPrize)
+        {
+            CharacterManager.instance.AddGemsDaily(int.Parse(DailyAmount.text));
+            RealTime.instance.SaveCurrentTimeToPlayerPrefs();
+        }
     }
 
     public void PostScoreToFacebook()

@@ -47,6 +47,7 @@ public enum Tweens
     UpgradeTween,
     BlinkObject,
     FadeIn,
+    ScaleUp,
 }
 
 /// <summary>

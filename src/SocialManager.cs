@@ -4,6 +4,9 @@ public class SocialManager : MonoBehaviour {
 
     public static SocialManager Instance;
 
+    const string RankingBoardID = "HIGHSCORE";
+    const string MaxManaBoardID = "MAX_MANA";
+
     void Awake()
     {
         Instance = this;
@@ -29,6 +32,7 @@ public class SocialManager : MonoBehaviour {
     {
         if(Social.localUser.authenticated)
         {
+            Social.ReportScore(scoreToPost, RankingBoardID, delegate (bool success) { });
         }
     }
 
@@ -36,6 +40,7 @@ public class SocialManager : MonoBehaviour {
     {
         if(Social.localUser.authenticated)
         {
+            Social.ReportScore(manaToPost, MaxManaBoardID, delegate (bool success) { });
         }
     }
 
@@ -67,6 +72,7 @@ public class SocialManager : MonoBehaviour {
         string picture = string.Empty;
         string thumbPicture = "&picture=http://game-studio.example/projects/TowerOfElements/FacebookThumb.png";
         string appID = "YOUR_FACEBOOK_APP_ID";
+        Application.OpenURL("https://www.facebook.com/dialog/feed?app_id=" + appID + link + picture + thumbPicture + name + caption + displayType);
     }
     
     public void PostScoreToTwitter(int score)

@@ -119,12 +119,10 @@ public class TestGameManager : MonoBehaviour
 	}
 
     /// <summary>
-    /// The ranking gets the stored HighScore, which this match has not yet updated.
+    /// The ranking gets the HighScore once this match has updated it.
     /// </summary>
     public void SaveHighScore()
     {
-        SocialManager.Instance.PostScoreOnRanking(HighScore);
-
         // A score of 30 or more turns the tutorial off for the next start.
         if (Score >= 30)
         {
@@ -156,6 +154,7 @@ public class TestGameManager : MonoBehaviour
             }
         }
 
+        SocialManager.Instance.PostScoreOnRanking(HighScore);
         GameProgressManager.instance.SetUpScoreProgress(HighScore, 1000);
     }
 
@@ -254,6 +253,7 @@ public class TestGameManager : MonoBehaviour
 
     public void FinishLevel()
     {
+        GameState = GameState.GameOver;
         SaveHighScore();
         // Mana earned is Score/10 plus a tenth of that for each tower level, for example score 250
         // at level 3 gives 25 + 7 = 32.
