@@ -51,6 +51,8 @@ public class GameScene
         gui.ComboLabel = scene.Ui<Text>("Combo", play);
         gui.MultiplierLabel = scene.Ui<Text>("Multiplier", play);
         gui.multiplierObject = gui.MultiplierLabel.gameObject.AddComponent<MultiplierController>();
+        gui.ScoreLabel.text = gui.ComboLabel.text = "0";
+        gui.MultiplierLabel.text = "x1";
         gui.BlueAbilityBlink = scene.Tween("BlueAbilityBlink", play, Tweens.Blink);
         foreach (string key in new[] { "A", "S", "D", "J", "K", "L" })
         {

@@ -170,6 +170,7 @@ public class JobTests : SceneTest
         Run("wait 0.5");
         Assert.NotEqual(0, doge.transform.position.y);
         Assert.Contains(doge.particles, p => p.isPlaying);
+        Assert.Null(doge.mageAnimator.trigger);
         Put(EnemyColor.blue, false);
         Run("press J");
         Assert.True(Gui.BlueAbilityBlink.isPlaying);

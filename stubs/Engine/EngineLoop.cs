@@ -120,7 +120,7 @@ namespace UnityEngine
 
             foreach (Routine routine in routines.ToList())
             {
-                if (!Runs(routine.Owner))
+                if (!routine.Owner.gameObject.activeInHierarchy || !live.Contains(routine.Owner))
                     routines.Remove(routine);
                 else if (routine.Frame != Time.frameCount && Time.time >= routine.ResumeAt)
                     Step(routine);

@@ -51,7 +51,6 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float value) ? value : 0; }
         public static int touchCount { get { return touch.HasValue ? 1 : 0; } }
         public static Touch GetTouch(int index) { return touch.Value; }

@@ -53,7 +53,7 @@ namespace UnityEngine
             Save();
         }
 
-        public static void Save()
+        static void Save()
         {
             File.WriteAllLines(filePath, Values.Select(p => p.Key + "=" + p.Value));
         }
