@@ -173,9 +173,9 @@ public class GameScene
         return scene;
     }
 
-    T Add<T>(string name, Transform parent = null) where T : Component
+    T Add<T>(string name, Transform parent = null, params Type[] types) where T : Component
     {
-        var gameObject = new GameObject(name);
+        var gameObject = new GameObject(name, types);
         gameObject.transform.parent = parent;
         objects[name] = gameObject;
         return gameObject.AddComponent<T>();
@@ -183,10 +183,7 @@ public class GameScene
 
     T Ui<T>(string name, Transform parent) where T : Component
     {
-        var gameObject = new GameObject(name, typeof(RectTransform));
-        gameObject.transform.parent = parent;
-        objects[name] = gameObject;
-        return gameObject.AddComponent<T>();
+        return Add<T>(name, parent, typeof(RectTransform));
     }
 
     GUITween Tween(string name, Transform parent, Tweens kind)

@@ -301,7 +301,7 @@ public class JobTests : SceneTest
     [Fact]
     public void TheDailyPrizeOpensFromTheTimeServiceAndCollectingItGrantsGems()
     {
-        ServeTime(TimeService.Serve);
+        ServeTime(TimeService.Now);
         Start();
         Assert.True(Gui.DailyActivity.gameObject.activeSelf);
         Run("click GUIManager CollectDaily", "click GUIManager CollectDaily");

@@ -116,7 +116,7 @@ public class RuleTests : SceneTest
             PlayerPrefs.DeleteAll();
             if (saved != null)
                 Save(("CollectedDay", saved[0]), ("CollectedMonth", saved[1]), ("CollectedYear", saved[2]), ("CollectedHour", saved[3]));
-            ServeTime(listener => Answer(listener, answer));
+            ServeTime(() => answer);
             Start();
             Assert.Equal((open, open), (RealTime.instance.CanGetPrize, Gui.DailyActivity.gameObject.activeSelf));
         }

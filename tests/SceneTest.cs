@@ -3,7 +3,6 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -82,24 +81,12 @@ public abstract class SceneTest : IDisposable
         return Output.ToString().Split(text).Length - 1;
     }
 
-    /// <summary>Points the web time request at a server on this machine that gives each caller the answer.</summary>
-    protected static void ServeTime(Action<TcpListener> serve)
+    /// <summary>Points the web time request at the time service on this machine, giving the answer.</summary>
+    protected static void ServeTime(Func<string> answer)
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
-        new Thread(() => serve(listener)) { IsBackground = true }.Start();
+        new Thread(() => TimeService.Serve(listener, answer)) { IsBackground = true }.Start();
         HttpClient.DefaultProxy = new WebProxy("http://" + listener.LocalEndpoint);
-    }
-
-    protected static void Answer(TcpListener listener, string body)
-    {
-        while (true)
-            using (TcpClient client = listener.AcceptTcpClient())
-            {
-                var reader = new StreamReader(client.GetStream());
-                while (!string.IsNullOrEmpty(reader.ReadLine())) { }
-                byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body);
-                client.GetStream().Write(answer, 0, answer.Length);
-            }
     }
 }

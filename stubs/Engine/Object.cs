@@ -44,23 +44,28 @@ namespace UnityEngine
             return EngineLoop.live.OfType<T>().ToArray();
         }
 
-        static void Repoint(Component component, Dictionary<Object, Object> map)
+        /// <summary>The instance fields of the component's own classes, base classes included.</summary>
+        internal static IEnumerable<FieldInfo> Fields(Component component)
         {
             for (Type type = component.GetType(); type != typeof(Object); type = type.BaseType)
-            {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    yield return field;
+        }
+
+        static void Repoint(Component component, Dictionary<Object, Object> map)
+        {
+            foreach (FieldInfo field in Fields(component))
+            {
+                object value = field.GetValue(component);
+                if (value is Object obj && map.TryGetValue(obj, out Object copied))
+                    field.SetValue(component, copied);
+                else if (value is IList list && !(value is Array))
                 {
-                    object value = field.GetValue(component);
-                    if (value is Object obj && map.TryGetValue(obj, out Object copied))
-                        field.SetValue(component, copied);
-                    else if (value is IList list && !(value is Array))
-                    {
-                        var copy = (IList)Activator.CreateInstance(value.GetType(), value);
-                        for (int i = 0; i < copy.Count; i++)
-                            if (copy[i] is Object item && map.TryGetValue(item, out Object copiedItem))
-                                copy[i] = copiedItem;
-                        field.SetValue(component, copy);
-                    }
+                    var copy = (IList)Activator.CreateInstance(value.GetType(), value);
+                    for (int i = 0; i < copy.Count; i++)
+                        if (copy[i] is Object item && map.TryGetValue(item, out Object copiedItem))
+                            copy[i] = copiedItem;
+                    field.SetValue(component, copy);
                 }
             }
         }
@@ -122,13 +127,12 @@ namespace UnityEngine
         Component Attach(Component component)
         {
             component.gameObject = this;
-            for (Type type = component.GetType(); type != typeof(Object); type = type.BaseType)
-                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField));
-                    if (serialized && field.GetValue(component) == null && (field.FieldType == typeof(string) || field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
-                        field.SetValue(component, field.FieldType == typeof(string) ? "" : Activator.CreateInstance(field.FieldType));
-                }
+            foreach (FieldInfo field in Fields(component))
+            {
+                bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField));
+                if (serialized && field.GetValue(component) == null && (field.FieldType == typeof(string) || field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+                    field.SetValue(component, field.FieldType == typeof(string) ? "" : Activator.CreateInstance(field.FieldType));
+            }
             components.Add(component);
             return component;
         }

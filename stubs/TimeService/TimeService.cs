@@ -15,10 +15,16 @@ public static class TimeService
         var listener = new TcpListener(IPAddress.Loopback, args.Length > 0 ? int.Parse(args[0]) : 8081);
         listener.Start();
         Console.WriteLine("time service on " + listener.LocalEndpoint);
-        Serve(listener);
+        Serve(listener, Now);
     }
 
-    public static void Serve(TcpListener listener)
+    public static string Now()
+    {
+        return DateTime.Now.ToString("d'/'M'/'yyyy'/'H", CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>Answers each request with what answer gives at that moment.</summary>
+    public static void Serve(TcpListener listener, Func<string> answer)
     {
         while (true)
         {
@@ -28,9 +34,9 @@ public static class TimeService
                 var reader = new StreamReader(stream, Encoding.ASCII);
                 while (!string.IsNullOrEmpty(reader.ReadLine())) { }
 
-                string body = DateTime.Now.ToString("d'/'M'/'yyyy'/'H", CultureInfo.InvariantCulture);
-                byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: text/plain\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body);
-                stream.Write(answer, 0, answer.Length);
+                string body = answer();
+                byte[] response = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: text/plain\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body);
+                stream.Write(response, 0, response.Length);
             }
         }
     }
