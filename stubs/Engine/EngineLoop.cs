@@ -180,7 +180,7 @@ namespace UnityEngine
 
         static bool Runs(MonoBehaviour behaviour)
         {
-            return behaviour.enabled && behaviour.gameObject.activeInHierarchy && live.Contains(behaviour);
+            return behaviour.enabled && behaviour.gameObject.activeInHierarchy;
         }
 
         static void Send(Component component, string message)

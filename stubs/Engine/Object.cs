@@ -59,7 +59,7 @@ namespace UnityEngine
                 object value = field.GetValue(component);
                 if (value is Object obj && map.TryGetValue(obj, out Object copied))
                     field.SetValue(component, copied);
-                else if (value is IList list && !(value is Array))
+                else if (value is IList && !(value is Array))
                 {
                     var copy = (IList)Activator.CreateInstance(value.GetType(), value);
                     for (int i = 0; i < copy.Count; i++)
