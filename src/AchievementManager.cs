@@ -34,24 +34,28 @@ public class AchievementManager : MonoBehaviour {
                     if(achievement.CheckAchievement(combo))
                     {
                         Steamworks.SteamInterface.Stats.SetAchievement(achievement.id);
+                        SocialManager.Instance.PostAchievement(achievement.id, 100);
                     }
                     break;
                 case AchievementType.Mana:
                     if (achievement.CheckAchievement(mana))
                     {
                         Steamworks.SteamInterface.Stats.SetAchievement(achievement.id);
+                        SocialManager.Instance.PostAchievement(achievement.id, 100);
                     }
                     break;
                 case AchievementType.Score:
                     if (achievement.CheckAchievement(score))
                     {
                         Steamworks.SteamInterface.Stats.SetAchievement(achievement.id);
+                        SocialManager.Instance.PostAchievement(achievement.id, 100);
                     }
                     break;
                 case AchievementType.TowerLevel:
                     if (achievement.CheckAchievement(towerLevel))
                     {
                         Steamworks.SteamInterface.Stats.SetAchievement(achievement.id);
+                        SocialManager.Instance.PostAchievement(achievement.id, 100);
                     }
                     break;
             }
@@ -76,6 +80,7 @@ public class AchievementManager : MonoBehaviour {
                 if (achievement.CheckAchievement(CharacterManager.instance.NumberOfUnlockedMages() - 1))
                 {
                     Steamworks.SteamInterface.Stats.SetAchievement(achievement.id);
+                    SocialManager.Instance.PostAchievement(achievement.id, 100);
                 }
             
         }
@@ -96,6 +101,7 @@ public class AchievementManager : MonoBehaviour {
                 if (achievement.CheckAchievement(1))
                 {
                     Steamworks.SteamInterface.Stats.SetAchievement(achievement.id);
+                    SocialManager.Instance.PostAchievement(achievement.id, 100);
                 }
             }
     }

@@ -166,10 +166,12 @@ public class GUITween : MonoBehaviour {
     }
     /// <summary>
     /// Rest values are scale 1, alpha 0 for Blink and BlinkObject, and alpha 1 for UpgradeTween.
-    /// RGB channels are kept.
+    /// RGB channels are kept, and the cycle starts again from its first half.
     /// </summary>
     public void ResetTween()
     {
+        timer = 0;
+        forward = true;
         if(Tween == Tweens.ScaleUp)
         {
             this.gameObject.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);

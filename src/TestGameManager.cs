@@ -246,6 +246,7 @@ public class TestGameManager : MonoBehaviour
         }
 
         increaseScoreCounter = 0;
+        GUIManager.Instance.Score = Score;
         GUIManager.Instance.Combo = increaseScoreCounter;
         ReadTouch.instance.ResetMistakeTime();
         GUIManager.Instance.PlayWrongAnimation();

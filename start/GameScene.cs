@@ -43,6 +43,7 @@ public class GameScene
         Transform aftermatch = gui.GUIStates[(int)GUIState.Aftermatch].transform;
         Transform upgrade = gui.GUIStates[(int)GUIState.Upgrade].transform;
         gui.HighscoreLabel = scene.Ui<Text>("HighScore", menu);
+        scene.Tween("PlayButton", menu, Tweens.ScaleUp).isPlaying = true;
         gui.UpgradeTowerMenuButtonHighlight = scene.Ui<Image>("UpgradeHighlight", menu);
         gui.DailyActivity = scene.Ui<Image>("DailyPrize", menu).transform;
         gui.DailyAmount = scene.Ui<Text>("DailyGems", gui.DailyActivity);
@@ -114,6 +115,7 @@ public class GameScene
         for (int i = 1; i <= 3; i++)
             audio.NinjaSounds.Add(scene.Add<AudioSource>("NinjaSound" + i, audio.transform));
         audio.MenuMusic = scene.Add<AudioSource>("MenuMusic", audio.transform);
+        audio.MenuMusic.playOnAwake = true;
         audio.AmbientMusic = scene.Add<AudioSource>("AmbientMusic", audio.transform);
         audio.ChooseMageMusic = scene.Add<AudioSource>("ChooseMageMusic", audio.transform);
 
@@ -147,6 +149,8 @@ public class GameScene
         pharaoh.RedParticle = Particle(pharaoh, "Red");
         pharaoh.GreenParticle = Particle(pharaoh, "Green");
         pharaoh.BlueParticle = Particle(pharaoh, "Blue");
+        scene.Mage<PlayerController>(characters, "Wizard", 25);
+        scene.Mage<PlayerController>(characters, "Sorceress", 30);
 
         GameProgressManager progress = scene.Add<GameProgressManager>("GameProgressManager");
         progress.ScoreProgressLabel = scene.Ui<Text>("ScoreProgress", menu);

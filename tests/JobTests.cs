@@ -22,6 +22,7 @@ public class JobTests : SceneTest
         Assert.Contains(Object.FindObjectsOfType<UpgradeableObject>(), tower => tower.name == "Tower2(Clone)");
         Assert.True(Social.localUser.authenticated);
         Assert.Contains("[www] http://time-service.example/GetDateWithHour.php", Output.ToString());
+        Assert.Equal(1, Count("[sound] MenuMusic"));
 
         Run("click TestGameManager ToggleDebugGems");
         Start();
@@ -40,7 +41,7 @@ public class JobTests : SceneTest
         Run("press Escape", "click GUIManager ChangeState 10");
         Assert.Equal(1, Count("[sound] ChooseMageMusic"));
         Run("click GUIManager ChangeState 0");
-        Assert.Equal(1, Count("[sound] MenuMusic"));
+        Assert.Equal(2, Count("[sound] MenuMusic"));
 
         Run("click TestGameManager StartGame", "press Escape");
         Assert.Equal(GUIState.Play, Gui.CurrentState);
@@ -140,7 +141,7 @@ public class JobTests : SceneTest
 
         Enemy blue = Put(EnemyColor.blue, false);
         Run("press L");
-        Assert.Equal((2, "0", 3), (Game.Score, Gui.ComboLabel.text, blue.GetCurrentLife()));
+        Assert.Equal((2, "2", "0", 3), (Game.Score, Gui.ScoreLabel.text, Gui.ComboLabel.text, blue.GetCurrentLife()));
         Assert.Equal("WrongLabelAnim", Gui.WrongImage.GetComponent<Animator>().state);
     }
 
@@ -227,11 +228,13 @@ public class JobTests : SceneTest
         Start(debug: true);
         for (int level = 1; level <= 10; level++)
             Run("click UpgradeManager UpgradeTower");
-        Run("click CharacterManager SelectMage 1");
+        Run("click CharacterManager SelectMage 1", "click SocialManager ShowAchievements");
 
         Assert.Equal(1, Count("[steam] achievement UPGRADE_1"));
         Assert.Equal(1, Count("[steam] achievement MAGE_1"));
         Assert.Equal(new[] { "MAGE_1", "UPGRADE_1" }, SteamInterface.Stats.Stored.OrderBy(id => id));
+        Assert.Equal(2, Count("[achievements] "));
+        Assert.Contains("[achievements] UPGRADE_1: 100%", Output.ToString());
     }
 
     [Fact]
@@ -270,13 +273,13 @@ public class JobTests : SceneTest
         Assert.Equal((false, true), (Gui.MusicOn.gameObject.activeSelf, Gui.MusicOff.gameObject.activeSelf));
         AudioManager.Instance.PlayLightSound();
         AudioManager.Instance.PlayMenu();
-        Assert.DoesNotContain("[sound]", Output.ToString());
+        Assert.Equal((0, 1), (Count("[sound] LightSound"), Count("[sound] MenuMusic")));
 
         Run("click GUIManager TurnOnSound", "click GUIManager TurnOnMusic");
         Assert.Equal((true, false), (Gui.SoundOn.gameObject.activeSelf, Gui.SoundOff.gameObject.activeSelf));
         AudioManager.Instance.PlayLightSound();
         AudioManager.Instance.PlayMenu();
-        Assert.Equal((1, 1), (Count("[sound] LightSound"), Count("[sound] MenuMusic")));
+        Assert.Equal((1, 2), (Count("[sound] LightSound"), Count("[sound] MenuMusic")));
     }
 
     [Fact]
@@ -319,20 +322,18 @@ public class JobTests : SceneTest
     {
         Start();
         Match();
-        Game.Score = 120;
+        Game.Score = 40000;
         Run("press Escape", "click SocialManager ShowRanking", "click GUIManager PostScoreToFacebook", "click GUIManager PostScoreToTwitter",
-            "click GUIManager OpenFacebook", "click GUIManager RateApp");
-        SocialManager.Instance.PostAchievement("SCORE_1", 24);
-        Run("click SocialManager ShowAchievements");
+            "click GUIManager OpenFacebook", "click GUIManager RateApp", "click SocialManager ShowAchievements");
 
         string output = Output.ToString();
-        Assert.Contains("[leaderboard] HIGHSCORE: 120", output);
-        Assert.Contains("[leaderboard] MAX_MANA: 12", output);
+        Assert.Contains("[leaderboard] HIGHSCORE: 40000", output);
+        Assert.Contains("[leaderboard] MAX_MANA: 4000", output);
         Assert.Contains("[url] https://www.facebook.com/dialog/feed?app_id=YOUR_FACEBOOK_APP_ID&link=", output);
-        Assert.Contains("&caption=I got 120 in", output);
-        Assert.Contains("[url] http://twitter.com/intent/tweet?text=I+got+120+Points", output);
+        Assert.Contains("&caption=I got 40000 in", output);
+        Assert.Contains("[url] http://twitter.com/intent/tweet?text=I+got+40000+Points", output);
         Assert.Equal(4, Count("[url] "));
-        Assert.Contains("[achievements] SCORE_1: 24%", output);
+        Assert.Contains("[achievements] MANA_1: 100%", output);
     }
 
     [Fact]
@@ -373,8 +374,13 @@ public class JobTests : SceneTest
         Start();
         Transform hint = Scene["HintArrow"].transform;
         float height = hint.position.y;
-        Run("wait 0.5", "tilt 1 0.5 0");
+        Transform button = Scene["PlayButton"].transform;
+        float rising = button.localScale.x;
+        Run("wait 0.25");
+        float top = button.localScale.x;
+        Run("wait 0.25", "tilt 1 0.5 0");
 
+        Assert.True(rising > 1 && top > rising && button.localScale.x < top);
         Assert.NotEqual(Quaternion.identity, Scene["GodRays"].transform.rotation);
         Assert.NotEqual(height, hint.position.y);
         Assert.InRange(hint.position.y, 1.75f, 2.25f);

@@ -93,6 +93,24 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
+    public void MasterNeedsSixMagesAndTheTopThresholdsWhileMageThreeNeedsSeven()
+    {
+        Start(debug: true);
+        Run("click TestGameManager ToggleDebug");
+        for (int mage = 1; mage <= 5; mage++)
+            Run("click CharacterManager SelectMage " + mage);
+        for (int level = 1; level <= 29; level++)
+            Run("click UpgradeManager UpgradeTower");
+        Match();
+        Game.Score = 120000;
+        Run("press Escape");
+        Assert.Equal((1, 0), (Count("[steam] achievement MASTER"), Count("[steam] achievement MAGE_3")));
+
+        Run("click CharacterManager SelectMage 6", "click GUIManager RestartGame", "press Escape");
+        Assert.Equal((1, 1), (Count("[steam] achievement MASTER"), Count("[steam] achievement MAGE_3")));
+    }
+
+    [Fact]
     public void ManaEqualToTheCostUpgradesAndTheTopLevelShowsMaxLevel()
     {
         Save(("Level", 28), ("Mana", 2900));
@@ -123,21 +141,18 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
-    public void TweensLoopUntilStoppedOrPlayOneCycle()
+    public void TweensLoopUntilStoppedAndEachPlayOneRunsAWholeCycle()
     {
         Start();
-        GUITween scale = new GameObject("Scale", typeof(RectTransform)).AddComponent<GUITween>();
-        scale.Tween = Tweens.ScaleUp;
-        scale.TweenAmount = 1;
-        scale.TweenTime = 1;
+        GUITween scale = Scene["PlayButton"].GetComponent<GUITween>();
         GUITween blink = Gui.BlueAbilityBlink;
         Image image = blink.GetComponent<Image>();
-        Run("wait 0.1");
-        scale.Play();
+        blink.PlayOne();
+        Run("wait 0.6");
         blink.PlayOne();
 
         Run("wait 0.45");
-        Assert.True(scale.transform.localScale.x > 1.4 && image.color.a > 0.8);
+        Assert.True(image.color.a > 0.8);
         Run("wait 1");
         Assert.Equal((true, false, 0f), (scale.isPlaying, blink.isPlaying, image.color.a));
         scale.Stop();

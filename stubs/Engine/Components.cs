@@ -47,20 +47,22 @@ namespace UnityEngine
         public void Play(string stateName) { state = stateName; }
     }
 
-    /// <summary>Play prints which source plays, unless it is muted.</summary>
+    /// <summary>
+    /// Play prints which source plays, unless it is muted. With playOnAwake set, the source plays
+    /// when its object comes to life.
+    /// </summary>
     public class AudioSource : Behaviour
     {
         public bool mute;
-        public bool isPlaying { get; private set; }
+        public bool playOnAwake;
 
         public void Play()
         {
-            isPlaying = true;
             if (!mute)
                 Console.WriteLine("[sound] " + name);
         }
 
-        public void Stop() { isPlaying = false; }
+        public void Stop() { }
     }
 
     public class Canvas : Behaviour { }

@@ -95,6 +95,8 @@ namespace UnityEngine
                 component.awake = true;
                 live.Add(component);
                 Send(component, "Awake");
+                if (component is AudioSource source && source.playOnAwake)
+                    source.Play();
             }
             foreach (Transform child in gameObject.transform)
                 Wake(child.gameObject);

@@ -81,7 +81,6 @@ namespace UnityEngine
     public class WWW
     {
         public string text { get; private set; } = "";
-        public bool isDone { get { return true; } }
 
         public WWW(string url)
         {
