@@ -202,9 +202,7 @@ public class JobTests : SceneTest
     {
         Save(("Level", 3));
         Start();
-        Match();
-        Game.Score = 400;
-        Run("press Escape");
+        EndMatch(400);
 
         Assert.Equal((400, 52, 52), (PlayerPrefs.GetInt("HighScore"), PlayerPrefs.GetInt("Mana"), PlayerPrefs.GetInt("ManaMax")));
         Assert.Equal(new[] { "400", "52", "Master!", "Silver", "1" }, new[] { Gui.AftermatchScore.text, Gui.AftermatchMana.text,
@@ -321,9 +319,8 @@ public class JobTests : SceneTest
     public void SocialPostsTheRankingsAndSharesTheScore()
     {
         Start();
-        Match();
-        Game.Score = 40000;
-        Run("press Escape", "click SocialManager ShowRanking", "click GUIManager PostScoreToFacebook", "click GUIManager PostScoreToTwitter",
+        EndMatch(40000);
+        Run("click SocialManager ShowRanking", "click GUIManager PostScoreToFacebook", "click GUIManager PostScoreToTwitter",
             "click GUIManager OpenFacebook", "click GUIManager RateApp", "click SocialManager ShowAchievements");
 
         string output = Output.ToString();
@@ -360,9 +357,7 @@ public class JobTests : SceneTest
     {
         Save(("Level", 3));
         Start();
-        Match();
-        Game.Score = 400;
-        Run("press Escape");
+        EndMatch(400);
 
         Assert.Equal(52, Game.AddManaForWatchedAd());
         Assert.Equal((104, "2"), (PlayerPrefs.GetInt("Mana"), Gems));

@@ -101,9 +101,7 @@ public class RuleTests : SceneTest
             Run("click CharacterManager SelectMage " + mage);
         for (int level = 1; level <= 29; level++)
             Run("click UpgradeManager UpgradeTower");
-        Match();
-        Game.Score = 120000;
-        Run("press Escape");
+        EndMatch(120000);
         Assert.Equal((1, 0), (Count("[steam] achievement MASTER"), Count("[steam] achievement MAGE_3")));
 
         Run("click CharacterManager SelectMage 6", "click GUIManager RestartGame", "press Escape");

@@ -58,6 +58,14 @@ public abstract class SceneTest : IDisposable
             EnemySpawner.Instance.SpawnInterval = 1000;
     }
 
+    /// <summary>Plays a match past the tutorial that ends, by the back button, at the score given.</summary>
+    protected void EndMatch(int score)
+    {
+        Match();
+        Game.Score = score;
+        Run("press Escape");
+    }
+
     /// <summary>An enemy of the spawner's prefab for the colour, at the back of a side's queue.</summary>
     protected static Enemy Put(EnemyColor color, bool left)
     {
