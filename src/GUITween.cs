@@ -59,6 +59,7 @@ public class GUITween : MonoBehaviour {
                 timer = 0;
                 forward = true;
                 isPlaying = false;
+                upgradeTweenCounter = 0;
 
                 if (Tween == Tweens.UpgradeTween)
                 {

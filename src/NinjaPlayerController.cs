@@ -66,7 +66,7 @@ public class NinjaPlayerController : PlayerController {
                     Wait = false;
                     FadeIn = false;
                     TweenPlaying = false;
-                    yield return null;
+                    yield break;
                 }
                 yield return new WaitForEndOfFrame();
             }

@@ -53,7 +53,7 @@ public class ReadTouch : MonoBehaviour
 	{
         lastMistakeTime += Time.deltaTime;
 
-        if (Input.touchCount > 0 && lastMistakeTime >= mistakeTimeThreshold)
+        if (Input.touchCount > 0)
         {
             // User has touched the screen  
             if (Input.GetTouch(0).phase == TouchPhase.Began)
@@ -61,7 +61,8 @@ public class ReadTouch : MonoBehaviour
                 //when the touch begins store the start position
                 startPosition = Input.GetTouch(0).position;
             }
-            if (Input.GetTouch(0).phase == TouchPhase.Ended)
+            // The start of a touch is kept during the lockout; only its end casts.
+            if (Input.GetTouch(0).phase == TouchPhase.Ended && lastMistakeTime >= mistakeTimeThreshold)
             {
                 //when the touch ends, store the end position
                 endPosition = Input.GetTouch(0).position;

@@ -46,10 +46,11 @@ public class SocialManager : MonoBehaviour {
 
     public void ShowRanking()
     {
-        // Sign-in is only requested; the UI call below does not wait for its callback.
+        // A signed-out user sees the UI once sign-in succeeds.
         if(!Social.localUser.authenticated)
         {
-            Social.localUser.Authenticate(delegate (bool success) {});
+            Social.localUser.Authenticate(delegate (bool success) { if(success) Social.ShowLeaderboardUI(); });
+            return;
         }
         Social.ShowLeaderboardUI();
     }
@@ -58,7 +59,8 @@ public class SocialManager : MonoBehaviour {
     {
         if(!Social.localUser.authenticated)
         {
-            Social.localUser.Authenticate(delegate (bool success) {});
+            Social.localUser.Authenticate(delegate (bool success) { if(success) Social.ShowAchievementsUI(); });
+            return;
         }
         Social.ShowAchievementsUI();
     }

@@ -283,9 +283,8 @@ public class TestGameManager : MonoBehaviour
     {
         HighScore = GetHighScore();
 
-        // Uses <= 30, while SaveHighScore turns the tutorial on only below 30, so a score of
-        // exactly 30 turns it back on here.
-        if (Score <= 30)
+        // Below 30, as in SaveHighScore.
+        if (Score < 30)
         {
             TutorialActive = true;
         }

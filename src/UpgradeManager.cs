@@ -45,8 +45,8 @@ public class UpgradeManager : MonoBehaviour
 
     public void UpgradeTower()
     {
-        // At the top level, GetNextLevelCost reads past the end of TowerLevelCosts and throws.
-        if (TestGameManager.Instance.Mana >= GetNextLevelCost())
+        // At the top level (numberOfLevels - 1) there is no next cost, and the upgrade is refused.
+        if (PlayerTowerLevel < numberOfLevels - 1 && TestGameManager.Instance.Mana >= GetNextLevelCost())
         {
             // Mana is deducted and saved before the level changes.
             TestGameManager.Instance.Mana -= GetNextLevelCost();

@@ -255,6 +255,10 @@ public class JobTests : SceneTest
         Assert.True(part.color.a < 1);
         Run("wait 2.8");
         Assert.Equal((GUIState.Upgrade, 4.45f, 1f), (Gui.CurrentState, Camera.main.orthographicSize, part.color.a));
+        GUITween blink = part.GetComponent<GUITween>();
+        blink.Play();
+        Run("wait 0.5");
+        Assert.True(blink.isPlaying);
 
         Run("click TestGameManager ResetGameProgress");
         Assert.Equal((0, 0, 0, "0"), (PlayerPrefs.GetInt("Mana"), PlayerPrefs.GetInt("Level"), PlayerPrefs.GetInt("HighScore"), Gems));

@@ -37,6 +37,10 @@ public class RuleTests : SceneTest
         Assert.Equal(3, blue.GetCurrentLife());
         Run("wait 0.2", "press J");
         Assert.Equal(2, blue.GetCurrentLife());
+
+        // A touch that begins in the lockout's last frame and ends after it casts from its own start.
+        Run("press L", "wait 0.14", "touch 1800 300 1800 700");
+        Assert.Equal(1, blue.GetCurrentLife());
     }
 
     [Fact]
@@ -119,6 +123,8 @@ public class RuleTests : SceneTest
         Assert.Equal(("MAX LEVEL", false, false, 0), (Gui.UpgradeManaCost.text, Gui.UpgradeTower.interactable,
             Gui.UpgradeTowerMenuButtonHighlight.enabled, PlayerPrefs.GetInt("Mana")));
         Assert.Equal("29 / 29", Scene["TowerProgress"].GetComponent<Text>().text);
+        Run("click UpgradeManager UpgradeTower");
+        Assert.Equal(29, PlayerPrefs.GetInt("Level"));
     }
 
     [Fact]
