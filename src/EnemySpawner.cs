@@ -43,7 +43,7 @@ public class EnemySpawner : MonoBehaviour {
     void Spawn()
     {
         bool left = Random.Range(0, 2) == 0;
-        GameObject enemy = Instantiate(EnemyPrefabs[Random.Range(0, EnemyPrefabs.Count)]) as GameObject;
+        GameObject enemy = Instantiate(EnemyPrefabs[Random.Range(0, EnemyPrefabs.Count)]);
         enemy.transform.position = new Vector3(left ? -SpawnDistance : SpawnDistance, enemy.transform.position.y, 0);
 
         if (left)

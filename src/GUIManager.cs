@@ -21,7 +21,7 @@ public class GUIManager : MonoBehaviour
 
     public GUIState CurrentState;
 
-    public int Highscore { set { HighscoreLabel.text = (value).ToString(); } }
+    public int Highscore { set { HighscoreLabel.text = value.ToString(); } }
     public UnityEngine.UI.Text HighscoreLabel;
 
     /// <summary>
@@ -30,7 +30,7 @@ public class GUIManager : MonoBehaviour
     /// reads "MAX LEVEL" and the button stays off.
     /// </summary>
     public int Mana { set {
-            UpgradeMana.text = (value).ToString();
+            UpgradeMana.text = value.ToString();
             if(UpgradeManager.Instance.GetPlayerLevel() < UpgradeManager.Instance.numberOfLevels-1)
             {
                 // Mana exactly equal to the cost counts as enough.
@@ -58,10 +58,10 @@ public class GUIManager : MonoBehaviour
     }
     public UnityEngine.UI.Text ManaLabel;
 
-    public int Score { set { ScoreLabel.text = (value).ToString(); } }
+    public int Score { set { ScoreLabel.text = value.ToString(); } }
     public UnityEngine.UI.Text ScoreLabel;
 
-    public int Combo { set { ComboLabel.text = (value).ToString(); } }
+    public int Combo { set { ComboLabel.text = value.ToString(); } }
     public UnityEngine.UI.Text ComboLabel;
 
     public UnityEngine.UI.Text MultiplierLabel;
@@ -193,7 +193,7 @@ public class GUIManager : MonoBehaviour
         // Mana is a tenth of the score (integer division) plus level/10 of that tenth, truncated.
         // For example, score 357 at level 3 gives 35 + (int)(35 * 0.3) = 35 + 10 = 45. Level 0
         // adds nothing.
-        AftermatchMana.text = ((score / 10) + (int)((score/10)*(1f*(UpgradeManager.Instance.GetPlayerLevel() / 10f)))).ToString();
+        AftermatchMana.text = ((score / 10) + (int)((score/10)*(UpgradeManager.Instance.GetPlayerLevel() / 10f))).ToString();
 
         // Assign Awards Sprites and commentary text depending on amount of score
 
@@ -357,7 +357,7 @@ public class GUIManager : MonoBehaviour
 
         for (int i = 0; i < GUIStates.Count; i++)
         {
-            if (targetState == (int)i)
+            if (targetState == i)
                 GUIStates[i].enabled = true;
             else
                 GUIStates[i].enabled = false;
@@ -488,7 +488,7 @@ public class GUIManager : MonoBehaviour
             // start at the same alpha.
             GuiKeyboardHints.ForEach(Hint =>
             {
-                Hint.color = new Color(1, 1, 1, Hint.color.a + (1 * Time.deltaTime));
+                Hint.color = new Color(1, 1, 1, Hint.color.a + Time.deltaTime);
             });
             if (GuiKeyboardHints[0].color.a >= 1)
                 break;

@@ -211,7 +211,7 @@ public class TestGameManager : MonoBehaviour
     public void IncreaseScore()
     {
         // Each hit adds the current multiplier, which runs from 1 to 5.
-        Score += 1 * ScoreMultiplayer;
+        Score += ScoreMultiplayer;
         
         increaseScoreCounter++;
         AchievementManager.Instance.CheckAchievements(Score, -1, -1, increaseScoreCounter);
@@ -258,9 +258,9 @@ public class TestGameManager : MonoBehaviour
         SaveHighScore();
         // Mana earned is Score/10 plus a tenth of that for each tower level, for example score 250
         // at level 3 gives 25 + 7 = 32.
-        Mana += Score / 10 + (int)(Score / 10 * (1f * ((float)UpgradeManager.Instance.GetPlayerLevel() / 10f)));
+        Mana += Score / 10 + (int)(Score / 10 * (UpgradeManager.Instance.GetPlayerLevel() / 10f));
         // ManaMax is the lifetime total earned and is never lowered by spending.
-        ManaMax += Score / 10 + (int)(Score / 10 * (1f * ((float)UpgradeManager.Instance.GetPlayerLevel() / 10f)));
+        ManaMax += Score / 10 + (int)(Score / 10 * (UpgradeManager.Instance.GetPlayerLevel() / 10f));
         SaveMana();
         AudioManager.Instance.PlayMenu();
         EnemyManager.Instance.StopEnemies();
@@ -307,8 +307,8 @@ public class TestGameManager : MonoBehaviour
     /// </summary>
     public int AddManaForWatchedAd()
     {
-        Mana += Score / 10 + (int)(Score / 10 * (1f * ((float)UpgradeManager.Instance.GetPlayerLevel() / 10f)));
-        ManaMax += Score / 10 + (int)(Score / 10 * (1f * ((float)UpgradeManager.Instance.GetPlayerLevel() / 10f)));
+        Mana += Score / 10 + (int)(Score / 10 * (UpgradeManager.Instance.GetPlayerLevel() / 10f));
+        ManaMax += Score / 10 + (int)(Score / 10 * (UpgradeManager.Instance.GetPlayerLevel() / 10f));
         SaveMana();
 
         // A gem won this match is given again as the ad bonus.
@@ -317,7 +317,7 @@ public class TestGameManager : MonoBehaviour
             CharacterManager.instance.AddGem();
         }
 
-        return Score / 10 + (int)(Score / 10 * (1f * ((float)UpgradeManager.Instance.GetPlayerLevel() / 10f)));
+        return Score / 10 + (int)(Score / 10 * (UpgradeManager.Instance.GetPlayerLevel() / 10f));
     }
 
     public void ResetGameProgress()
@@ -351,7 +351,7 @@ public class TestGameManager : MonoBehaviour
     public void ChangeMageToNew(GameObject prefab)
     {
         Destroy(Mage);
-        Mage = Instantiate(prefab) as GameObject;
+        Mage = Instantiate(prefab);
         MageController = Mage.GetComponent<PlayerController>();
     }
 

@@ -40,7 +40,7 @@ public class UpgradeManager : MonoBehaviour
         }
 
         // Level must be a valid index into TowerPrefabs.
-        CurrentTower = Instantiate(TowerPrefabs[PlayerTowerLevel]) as GameObject;
+        CurrentTower = Instantiate(TowerPrefabs[PlayerTowerLevel]);
     }
 
     public void UpgradeTower()
