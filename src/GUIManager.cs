@@ -118,7 +118,7 @@ public class GUIManager : MonoBehaviour
     public Image DoubleGem1;
     public Image DoubleGem2;
 
-    private int scoreForFacebook;
+    private int scoreToPost;
 
     public List<UnityEngine.UI.Image> GuiKeyboardHints;
 
@@ -184,7 +184,7 @@ public class GUIManager : MonoBehaviour
         KeyboardsHintsShowed = false;
 
         // Both the Facebook and Twitter post buttons send this score.
-        scoreForFacebook = score;
+        scoreToPost = score;
 
         DoubleGem1.enabled = false;
         DoubleGem2.enabled = false;
@@ -294,19 +294,19 @@ public class GUIManager : MonoBehaviour
 
         // Return Diamond sprite to white with 0 alpha transparency before assigning it to animation
         AftermatchBlinkItems[5].GetComponent<Image>().color = new Color(1, 1, 1, 0);
-        // f is the delay before the next blink, and each item waits 0.5 s longer than the one
-        // before. Items 0 to 4 blink at 0.5 s through 2.5 s and item 6 at 3.0 s. Index 5 is the
-        // gem item and is skipped, so the list needs at least six entries.
-        float f = 0.50f;
-        float g = 0.50f;
+        // blinkDelay is the delay before the next blink, and each item waits 0.5 s longer than
+        // the one before. Items 0 to 4 blink at 0.5 s through 2.5 s and item 6 at 3.0 s. Index 5
+        // is the gem item and is skipped, so the list needs at least six entries.
+        float blinkDelay = 0.50f;
+        float blinkInterval = 0.50f;
 
         for (int i = 0; i < AftermatchBlinkItems.Count; i++)
         {
             if (i != 5)
             {
-                AftermatchBlinkItems[i].BlinkAfterTime(f);
+                AftermatchBlinkItems[i].BlinkAfterTime(blinkDelay);
 
-                f += g;
+                blinkDelay += blinkInterval;
             }
         }
 
@@ -317,8 +317,8 @@ public class GUIManager : MonoBehaviour
             AftermatchBlinkItems[5].gameObject.GetComponent<Image>().enabled = true;
             // The gem item blinks after all the others, and only when CheckGivePlayerGem returns
             // true.
-            AftermatchBlinkItems[5].BlinkAfterTime(f);
-            f += g;
+            AftermatchBlinkItems[5].BlinkAfterTime(blinkDelay);
+            blinkDelay += blinkInterval;
         }
     }
     #endregion
@@ -450,12 +450,12 @@ public class GUIManager : MonoBehaviour
 
     public void PostScoreToFacebook()
     {
-        SocialManager.Instance.PostScoreToFacebookFeed(scoreForFacebook);
+        SocialManager.Instance.PostScoreToFacebookFeed(scoreToPost);
     }
 
     public void PostScoreToTwitter()
     {
-        SocialManager.Instance.PostScoreToTwitter(scoreForFacebook);
+        SocialManager.Instance.PostScoreToTwitter(scoreToPost);
     }
 
     public void RateApp()

@@ -264,7 +264,7 @@ public class TestGameManager : MonoBehaviour
         SaveMana();
         AudioManager.Instance.PlayMenu();
         EnemyManager.Instance.StopEnemies();
-        StartCoroutine(ReloadLevelCoorutine());
+        StartCoroutine(ShowAftermatchCoroutine());
     }
 
     public void GoBackToMenu()
@@ -291,7 +291,7 @@ public class TestGameManager : MonoBehaviour
         StartGame();
     }
 
-    private IEnumerator ReloadLevelCoorutine()
+    private IEnumerator ShowAftermatchCoroutine()
     {
         GUIManager.Instance.ChangeState(GUIState.Aftermatch);
 

@@ -56,7 +56,7 @@ public class UpgradeManager : MonoBehaviour
             SaveLevel();
             PlaceTower();
             AchievementManager.Instance.CheckAchievements(-1, -1, PlayerTowerLevel, -1);
-            StartCoroutine(ShowUpgradeCoourutine());
+            StartCoroutine(ShowUpgradeCoroutine());
             GameProgressManager.instance.SetUpTowerProgress(PlayerTowerLevel, numberOfLevels - 1);
         }
     }
@@ -97,7 +97,7 @@ public class UpgradeManager : MonoBehaviour
         SaveLevel();
     }
 
-    private IEnumerator ShowUpgradeCoourutine()
+    private IEnumerator ShowUpgradeCoroutine()
     {
         CurrentTower.GetComponent<UpgradeableObject>().HideElementsOnUpgrade();
         GUIManager.Instance.ChangeState(GUIState.UpgradeShow);

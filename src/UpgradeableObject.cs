@@ -10,21 +10,21 @@ public class UpgradeableObject : MonoBehaviour {
 	/// </summary>
 	public void HideElementsOnUpgrade()
     {
-        foreach (var go in ObjectsToBlink)
+        foreach (var tween in ObjectsToBlink)
         {
             // Each GUITween needs a SpriteRenderer on its object, or this throws.
-            go.gameObject.GetComponent<SpriteRenderer>().color = new Color(go.gameObject.GetComponent<SpriteRenderer>().color.r,
-                go.gameObject.GetComponent<SpriteRenderer>().color.g,
-                go.gameObject.GetComponent<SpriteRenderer>().color.b,
+            tween.gameObject.GetComponent<SpriteRenderer>().color = new Color(tween.gameObject.GetComponent<SpriteRenderer>().color.r,
+                tween.gameObject.GetComponent<SpriteRenderer>().color.g,
+                tween.gameObject.GetComponent<SpriteRenderer>().color.b,
                 0);
         }
     }
 
     public void BlinkElements()
     {
-        foreach (var go in ObjectsToBlink)
+        foreach (var tween in ObjectsToBlink)
         {
-            go.Play();
+            tween.Play();
         }
     }
 }
