@@ -48,8 +48,6 @@ public class GUIManager : MonoBehaviour
             }
             else
             {
-                UpgradeTower.interactable = false;
-
                 UpgradeManaCost.text = "MAX LEVEL";
                 UpgradeTower.interactable = false;
                 UpgradeTowerMenuButtonHighlight.enabled = false;
